@@ -69,11 +69,11 @@ public class MainMenuScript : MonoBehaviour
             ConnectionLostPanel.SetActive(true);
         }
 
-        // isContinue is never cleared here, so every later menu load in this session also opens
-        // gun selection.
+        // Cleared once used, as isBack is, so a later menu load starts normally.
         if(MenuHandler.isContinue){
             FBPanel.SetActive(false);
             GunSelection.SetActive(true);
+            MenuHandler.isContinue = false;
         }
 
 	}
@@ -194,7 +194,7 @@ public class MainMenuScript : MonoBehaviour
     }
 
     public void NameBack(){
-        NickNamePanel.SetActive(true);
+        NickNamePanel.SetActive(false);
     }
 
     public void NameNext(){

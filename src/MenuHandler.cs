@@ -90,8 +90,8 @@ public class MenuHandler : MonoBehaviour {
         ResultPanel.SetActive(true);
         mCompleted = true;
 
-        // The threshold uses integer division. With 5 rounds, 5/2 is 2, so 3 wins is a match win,
-        // and a draw with 2 can never happen. With 4 rounds, 3 or more wins, exactly 2 draws.
+        // The threshold uses integer division. With 5 rounds, 5/2 is 2, so 3 wins is a match win.
+        // A draw is exactly half the rounds won, so only an even round count can end in one.
         if(NetworkManagerScript.instance.roundsWon > (NetworkCharacter.instance.matchRounds/2)){
             
             PlayerPrefs.SetInt("CashEarned",PlayerPrefs.GetInt("CashEarned")+100);
@@ -108,7 +108,7 @@ public class MenuHandler : MonoBehaviour {
             print("You have won the match");
         }
         
-        else if(NetworkManagerScript.instance.roundsWon == (NetworkCharacter.instance.matchRounds/2)){
+        else if(NetworkManagerScript.instance.roundsWon * 2 == NetworkCharacter.instance.matchRounds){
             PlayerPrefs.SetInt("CashEarned",PlayerPrefs.GetInt("CashEarned")+50);
             print("Match Tied");
 

@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Shows video ads for the menus and the match result, unless ads were removed by the unlock-all purchase.
+/// </summary>
+public class AdsManagerCustom : MonoBehaviour
+{
+    public static AdsManagerCustom _Insatnce;
+
+    void Awake()
+    {
+        _Insatnce = this;
+    }
+
+    public void ShowVideoAdCustom()
+    {
+        if (PlayerPrefs.GetInt("RemoveAds", 0) == 1)
+        {
+            return;
+        }
+        Advertisement.Show();
+    }
+}
