@@ -34,7 +34,6 @@ namespace UnityEngine
         public GameObject gameObject;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
@@ -116,7 +115,6 @@ namespace UnityEngine
             return c;
         }
         internal IEnumerable<GameObject> Tree() => new[] { this }.Concat(transform.children.ToList().SelectMany(c => c.gameObject.Tree()));
-        public static GameObject Find(string name) => Engine.All().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.All().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
@@ -327,9 +325,7 @@ namespace UnityEngine
         internal N.Vector3 Num => new N.Vector3(x, y, z);
         public float this[int i] => i == 0 ? x : i == 1 ? y : z;
         public static Vector3 zero => new Vector3(0, 0, 0);
-        public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => Num.Length();
         public Vector3 normalized => new Vector3(N.Vector3.Normalize(Num));
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.Num + b.Num);
@@ -337,7 +333,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.Num * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => new Vector3(N.Vector3.Lerp(a.Num, b.Num, Mathf.Clamp01(t)));
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
