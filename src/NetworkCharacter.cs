@@ -59,17 +59,17 @@ public class NetworkCharacter : Photon.MonoBehaviour
 
     void Update()
     {
-        anim.SetFloat("Forward", Speed);
-
-        anim.SetBool("zoom", zoom);
-
         if (!photonView.isMine)
         {
+            anim.SetFloat("Forward", Speed);
+
+            anim.SetBool("zoom", zoom);
+
             transform.position = Vector3.Lerp(transform.position, realPosition, Time.deltaTime * 5.0f);
             transform.rotation = Quaternion.Lerp(transform.rotation, realRotation, Time.deltaTime * 5.0f);
         }
         // increment rounds played
-        if (Input.GetKeyDown(KeyCode.I))
+        if (photonView.isMine && Input.GetKeyDown(KeyCode.I))
         {
             ExitGames.Client.Photon.Hashtable h = new ExitGames.Client.Photon.Hashtable();
             print(PhotonNetwork.room.CustomProperties["roundsPlayed"]);

@@ -272,6 +272,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
     {
         RoomInfo[] rooms = PhotonNetwork.GetRoomList(); // get rooms list when updated
 
+        RoomList.text = "";
         foreach (RoomInfo room in rooms) // loop through the rooms
         {
             RoomList.text += (room.Name + "\n"); // show rooms to user
@@ -463,8 +464,8 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 			// Fires once per random match: NotSpawned stays true after the first spawn, so if
 			// nobody has filled the room 15 seconds after JoinRandomRoomCustom started the timer,
 			// a computer opponent is spawned and Init runs, which sets shouldWait and stops the
-			// waiting checks.
-			if (timer >= 15f && !NotSpawned && PhotonNetwork.room.PlayerCount != PhotonNetwork.room.MaxPlayers) {
+			// waiting checks, also when a human opponent started the match and leaves later.
+			if (timer >= 15f && !NotSpawned && !shouldWait && PhotonNetwork.room.PlayerCount != PhotonNetwork.room.MaxPlayers) {
 				NotSpawned = true;
 				SpawnAI ();
 				MessageToShow.text += ("Player 2 Joined").ToString ();
@@ -893,6 +894,9 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 	{
 		
 		FriendsPanel.SetActive (true);
+		for (int i = 0; i < FirendParent.transform.childCount; i++) {
+			Destroy (FirendParent.transform.GetChild (i).gameObject);
+		}
 
 	    string query = "/me/friends";
 		FB.API(query, HttpMethod.GET, result =>

@@ -137,9 +137,7 @@ public static class PhotonNetwork
     public static bool ConnectUsingSettings(string gameVersion)
     {
         if (connected) return false;
-        connected = true;
-        Callback("OnJoinedLobby");
-        RoomListChanged();
+        Engine.Later(() => { connected = true; Engine.Broadcast("OnJoinedLobby"); RoomListChanged(); });
         return true;
     }
 

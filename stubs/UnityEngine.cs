@@ -220,6 +220,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // A load asked for between frames, by a tap, goes before the callbacks of the same tap.
+            LoadPendingScene();
             var now = later; later = new List<Action>();
             foreach (var a in now) Guard(() => { a(); return null; });
             var list = Active<MonoBehaviour>().ToList();
@@ -242,15 +244,17 @@ namespace UnityEngine
             PhotonNetwork.SendSerializeViews();
             foreach (var go in doomed.ToList()) Remove(go);
             doomed.Clear();
-            if (sceneToLoad != null)
-            {
-                foreach (var go in roots.ToList()) Remove(go);
-                timers.Clear();
-                var build = scenes[sceneToLoad];
-                sceneToLoad = null;
-                build();
-            }
+            LoadPendingScene();
             frame++;
+        }
+        static void LoadPendingScene()
+        {
+            if (sceneToLoad == null) return;
+            foreach (var go in roots.ToList()) Remove(go);
+            timers.Clear();
+            var build = scenes[sceneToLoad];
+            sceneToLoad = null;
+            build();
         }
         static void Awake(MonoBehaviour b)
         {

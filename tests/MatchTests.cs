@@ -215,6 +215,7 @@ public class MatchTests : GameTest
         Assert.False(NetworkCharacter.instance.isDead);
         Do("click Continue", "wait 0.1");
         Assert.True(Shown("GunSelection"));
+        Assert.False(Shown("ConnectionLostPanel"));
         Assert.Null(PhotonNetwork.room);
     }
 
@@ -280,6 +281,7 @@ public class MatchTests : GameTest
         var serialize = typeof(NetworkCharacter).GetMethod("OnPhotonSerializeView", BindingFlags.NonPublic | BindingFlags.Instance);
         Me.transform.position = new Vector3(1, 2, 3);
         NetworkCharacter.instance.anim.SetFloat("Forward", 0.5f);
+        Do("wait 0.05");
         var sent = new PhotonStream(true, null);
         serialize.Invoke(NetworkCharacter.instance, new object[] { sent, new PhotonMessageInfo() });
         Assert.Equal(new object[] { new Vector3(1, 2, 3), Me.transform.rotation, 0.5f, false }, sent.ToArray());
