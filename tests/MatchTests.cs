@@ -8,7 +8,7 @@ public class MatchTests : GameTest
     static GameObject Me => GameObject.FindGameObjectWithTag("myPlayer");
     static bool On<T>() where T : Behaviour => Me.GetComponent<T>().enabled;
 
-    [Fact] // G1
+    [Fact]
     public void Match_connects_behind_the_loading_panel_and_at_once_when_connected()
     {
         Do("click StartMatch");
@@ -20,7 +20,7 @@ public class MatchTests : GameTest
         Assert.True(Shown("NetworkPanel"));
     }
 
-    [Fact] // G2
+    [Fact]
     public void Room_list_shows_the_open_rooms()
     {
         Do("room Alpha 3", "click StartMatch", "wait 0.1", "room Beta 1");
@@ -29,7 +29,7 @@ public class MatchTests : GameTest
         Assert.Contains("Beta\n", list);
     }
 
-    [Fact] // G3, G5 for the master
+    [Fact]
     public void Random_match_alone_brings_the_AI_after_15_s_and_starts_as_shooter()
     {
         Do("click StartMatch", "wait 0.5", "set RoundsField 2", "click JoinRandomRoomCustom", "wait 0.5");
@@ -50,7 +50,7 @@ public class MatchTests : GameTest
         Assert.True(On<CharacterMotor>() && On<FPSInputController>() && On<GunHanddle>() && On<FPSController>() && On<NetworkCharacter>() && On<DamageManager>());
     }
 
-    [Fact] // G3, G5 for the other player
+    [Fact]
     public void Random_match_joins_an_open_room_and_starts_as_runner()
     {
         Do("room Alpha 3", "click StartMatch", "wait 0.5", "click JoinRandomRoomCustom", "wait 0.5");
@@ -63,7 +63,7 @@ public class MatchTests : GameTest
         Assert.False(Find("SniperRifle").GetComponent<GunMecanim>().enabled);
     }
 
-    [Fact] // G4
+    [Fact]
     public void Private_room_is_made_by_name_unless_the_name_is_taken()
     {
         Do("room Den 1", "click StartMatch", "wait 0.5", "click CreatePrivateRoomButton");
@@ -80,7 +80,7 @@ public class MatchTests : GameTest
         Assert.True(Shown("MainRoomObj"));
     }
 
-    [Fact] // G4
+    [Fact]
     public void Private_room_is_joined_by_its_code_or_the_failure_shown()
     {
         Do("room Kit 3", "click StartMatch", "wait 0.5", "click JoinPrivateRoomButton");
@@ -95,7 +95,7 @@ public class MatchTests : GameTest
         Assert.NotNull(Me);
     }
 
-    [Fact] // G5 fences, G6
+    [Fact]
     public void Match_hides_fences_and_chats_in_the_room_channel()
     {
         PlayerPrefs.SetString("NickName", "Ann");
@@ -117,7 +117,7 @@ public class MatchTests : GameTest
         Assert.False(Shown("Fence2"));
     }
 
-    [Fact] // G6
+    [Fact]
     public void No_chat_app_id_means_no_chat()
     {
         PhotonNetwork.PhotonServerSettings.ChatAppID = "";
@@ -126,7 +126,7 @@ public class MatchTests : GameTest
         Assert.DoesNotContain("Joined", TextOf("MessageToShow"));
     }
 
-    [Fact] // G7, G8 against a human
+    [Fact]
     public void Death_loses_the_round_tells_the_other_and_swaps_roles()
     {
         HumanMatch();
@@ -145,7 +145,7 @@ public class MatchTests : GameTest
         Assert.False(NetworkCharacter.instance.isDead);
     }
 
-    [Fact] // G7
+    [Fact]
     public void Win_pays_10_and_counts_the_round_won()
     {
         HumanMatch();
@@ -157,7 +157,7 @@ public class MatchTests : GameTest
         Assert.False(Shown("WinPanel"));
     }
 
-    [Fact] // G7, G8 against the AI
+    [Fact]
     public void AI_death_wins_the_round_and_brings_the_AI_back_as_shooter()
     {
         AIMatch(1);
@@ -174,7 +174,7 @@ public class MatchTests : GameTest
         Assert.False(Shown("Fence1"));
     }
 
-    [Fact] // G9: a won match pays 100 and reports its achievements and score
+    [Fact] // a won match pays 100 and reports its achievements and score
     public void Won_match_pays_and_reports_achievements_and_score()
     {
         PlayerPrefs.SetInt("MatchesWon", 59);
@@ -194,7 +194,7 @@ public class MatchTests : GameTest
         Assert.Null(Find("AI(Clone)"));
     }
 
-    [Fact] // G9: no win is a lost match, not a draw
+    [Fact] // no win is a lost match, not a draw
     public void Lost_match_pays_nothing_and_ends_the_streak()
     {
         PlayerPrefs.SetInt("MatchesWonAch", 3);
@@ -206,7 +206,7 @@ public class MatchTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("MatchesWon"));
     }
 
-    [Fact] // G10
+    [Fact]
     public void After_the_match_restart_clears_the_panels_and_continue_opens_gun_selection()
     {
         HumanMatch(0);
@@ -219,7 +219,7 @@ public class MatchTests : GameTest
         Assert.Null(PhotonNetwork.room);
     }
 
-    [Fact] // G11
+    [Fact]
     public void Leaving_tells_the_other_and_opens_the_menu_without_the_notice()
     {
         HumanMatch();
@@ -236,7 +236,7 @@ public class MatchTests : GameTest
         Assert.True(Shown("GunSelection"));
     }
 
-    [Fact] // G13
+    [Fact]
     public void Facebook_name_picture_and_friends_show_in_the_match()
     {
         SignIn();
@@ -255,7 +255,7 @@ public class MatchTests : GameTest
         Assert.False(Shown("fbbuttons"));
     }
 
-    [Fact] // G14
+    [Fact]
     public void Only_lethal_damage_kills_and_health_is_full_again()
     {
         HumanMatch();
@@ -274,7 +274,7 @@ public class MatchTests : GameTest
         Assert.True(Shown("GunView") && Shown("shootbtn"));
     }
 
-    [Fact] // G15
+    [Fact]
     public void Player_state_is_written_for_the_other_and_the_others_eased_towards()
     {
         HumanMatch();
@@ -299,7 +299,7 @@ public class MatchTests : GameTest
         Assert.True(other.GetComponent<NetworkCharacter>().anim.GetBool("zoom"));
     }
 
-    [Fact] // G16
+    [Fact]
     public void Key_I_counts_a_round_played()
     {
         HumanMatch();
@@ -307,7 +307,7 @@ public class MatchTests : GameTest
         Assert.Equal(1, Prop("roundsPlayed"));
     }
 
-    [Fact] // G17
+    [Fact]
     public void Third_person_model_follows_the_FPS_yaw_only()
     {
         HumanMatch();

@@ -5,7 +5,7 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    [Fact] // M1, M2
+    [Fact]
     public void Menu_opens_on_the_login_panel_with_the_header_from_the_prefs()
     {
         Assert.True(Shown("FBPanel") && Shown("MainMenu"));
@@ -20,7 +20,7 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { "Zed", "$120", "4" }, new[] { TextOf("playerNameText"), TextOf("CashEarnedText"), TextOf("MatchesWon") });
     }
 
-    [Fact] // M1: Continue opens gun selection once, not on every later menu load
+    [Fact] // Continue opens gun selection once, not on every later menu load
     public void Continue_opens_gun_selection_only_on_the_next_menu_load()
     {
         Do("click StartMatch", "wait 0.5", "click Continue", "wait 0.1");
@@ -31,7 +31,7 @@ public class MenuTests : GameTest
         Assert.True(Shown("FBPanel"));
     }
 
-    [Fact] // M3
+    [Fact]
     public void NameNext_stores_the_nickname_and_NameBack_closes_the_panel()
     {
         Do("click ChangeNameButton", "set nameValue Ann", "click NameNext");
@@ -44,14 +44,14 @@ public class MenuTests : GameTest
         Assert.False(Shown("NickNamePanel"));
     }
 
-    [Fact] // M4
+    [Fact]
     public void Volume_slider_sets_the_sound_controller_volume()
     {
         Do("set mainSlider 0.3");
         Assert.Equal(0.3f, Find("SoundController").GetComponent<AudioSource>().volume);
     }
 
-    [Fact] // M5
+    [Fact]
     public void Panels_open_and_close_with_an_ad_where_the_menu_shows_one()
     {
         Do("click Play");
@@ -72,7 +72,7 @@ public class MenuTests : GameTest
         Assert.False(Shown("lbPanel"));
     }
 
-    [Fact] // M6
+    [Fact]
     public void Rate_more_games_and_privacy_open_their_urls()
     {
         Do("click RateUs");
@@ -87,7 +87,7 @@ public class MenuTests : GameTest
         Assert.Equal(1, Lines("Application.OpenURL http://studio.example/privacy.html"));
     }
 
-    [Fact] // M7
+    [Fact]
     public void Exit_shows_its_panel_and_an_ad_and_quits_on_yes()
     {
         Do("click ExitFunction");
@@ -100,14 +100,14 @@ public class MenuTests : GameTest
         Assert.Equal(1, Lines("Application.Quit"));
     }
 
-    [Fact] // M8
+    [Fact]
     public void Tutorial_plays_the_video()
     {
         Do("click ShowTutorial");
         Assert.Equal(1, Lines("Handheld.PlayFullScreenMovie Video.mp4"));
     }
 
-    [Fact] // M9
+    [Fact]
     public void Unlock_all_is_refused_unpaid_and_when_paid_unlocks_and_removes_ads()
     {
         Do("click UnlockAllButton", "click Buy");
@@ -127,7 +127,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, Lines("Advertisement.Show: video ad"));
     }
 
-    [Fact] // M10, and M1 signed in
+    [Fact]
     public void Signed_in_menu_skips_login_and_asks_for_name_and_picture_once()
     {
         SignIn();
@@ -138,7 +138,7 @@ public class MenuTests : GameTest
         Assert.Equal(100, Find("profilepic").GetComponent<UnityEngine.UI.Image>().sprite.texture.width);
     }
 
-    [Fact] // M11, G12
+    [Fact]
     public void Lost_connection_shows_the_notice_once_and_continue_reconnects()
     {
         HumanMatch();
@@ -152,7 +152,7 @@ public class MenuTests : GameTest
         Assert.False(Shown("ConnectionLostPanel"));
     }
 
-    [Fact] // M12
+    [Fact]
     public void StartMatch_loads_the_match_and_a_web_link_opens_its_url()
     {
         Do("click StartMatch");
@@ -165,7 +165,7 @@ public class MenuTests : GameTest
         Assert.Equal(1, Lines("Application.OpenURL http://studio.example/"));
     }
 
-    [Fact] // M13
+    [Fact]
     public void Menu_camera_flies_round_the_waypoints_and_the_turntable_turns()
     {
         var cam = Find("MenuCamera").GetComponent<FlyCam>();

@@ -3,7 +3,7 @@ using Xunit;
 
 public class TagTests : GameTest
 {
-    [Fact] // G18
+    [Fact]
     public void Clicking_the_other_players_monster_makes_its_owner_it()
     {
         HumanMatch();
