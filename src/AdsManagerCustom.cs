@@ -6,11 +6,11 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class AdsManagerCustom : MonoBehaviour
 {
-    public static AdsManagerCustom _Insatnce;
+    public static AdsManagerCustom _Instance;
 
     void Awake()
     {
-        _Insatnce = this;
+        _Instance = this;
     }
 
     public void ShowVideoAdCustom()

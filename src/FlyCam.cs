@@ -16,8 +16,8 @@ public class FlyCam : MonoBehaviour {
 			Vector3 waypointPosition 	= new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z);
 			Quaternion waypointRotation = Quaternion.LookRotation(waypointPosition - transform.position);
 			transform.rotation 			= Quaternion.Slerp(transform.rotation, waypointRotation, Time.deltaTime * rotateSpeed);
-			Vector3 camFoward 			= transform.TransformDirection(Vector3.forward);
-			transform.position 		   += camFoward * moveSpeed * Time.deltaTime;
+			Vector3 camForward 			= transform.TransformDirection(Vector3.forward);
+			transform.position 		   += camForward * moveSpeed * Time.deltaTime;
 			
 			if (waypointInViewSpace.magnitude < magnitudeMax)
 			{

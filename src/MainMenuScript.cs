@@ -90,7 +90,7 @@ public class MainMenuScript : MonoBehaviour
 
     public void MainBack(){
         FBPanel.SetActive(true);
-		AdsManagerCustom._Insatnce.ShowVideoAdCustom ();
+		AdsManagerCustom._Instance.ShowVideoAdCustom ();
     }
 
     // Update is called once per frame
@@ -136,7 +136,7 @@ public class MainMenuScript : MonoBehaviour
         stng = !stng;
         settingPanel.SetActive(stng);
 		if (stng) {
-			AdsManagerCustom._Insatnce.ShowVideoAdCustom ();
+			AdsManagerCustom._Instance.ShowVideoAdCustom ();
 
 		}
     }
@@ -180,7 +180,7 @@ public class MainMenuScript : MonoBehaviour
 
     public void ExitFunction(){
         exitPanel.SetActive(true);
-		AdsManagerCustom._Insatnce.ShowVideoAdCustom ();
+		AdsManagerCustom._Instance.ShowVideoAdCustom ();
 
     }
 

@@ -66,7 +66,7 @@ public class MenuHandler : MonoBehaviour {
         ResultPanel.SetActive(true);
     }
 
-    public IEnumerator DisabLoose (){
+    public IEnumerator DisableLoose (){
         yield return new WaitForSeconds(6);
 
         Time.timeScale = 1;
@@ -150,7 +150,7 @@ public class MenuHandler : MonoBehaviour {
         roundsWonText.text = NetworkManagerScript.instance.roundsWon.ToString();
         TotalCash.text = "$" + PlayerPrefs.GetInt("CashEarned").ToString();
 		// The totals are written before the ad is shown, so they are already on screen behind it.
-		AdsManagerCustom._Insatnce.ShowVideoAdCustom ();
+		AdsManagerCustom._Instance.ShowVideoAdCustom ();
 
 
     }

@@ -115,7 +115,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
 
         StartCoroutine(FindObjectOfType<MenuHandler>().LooseFunction());
         GetComponent<PhotonView>().RPC("CanChangeTrue", PhotonTargets.All);
-        StartCoroutine(FindObjectOfType<MenuHandler>().DisabLoose());
+        StartCoroutine(FindObjectOfType<MenuHandler>().DisableLoose());
         Invoke("EnableDeath", 4);
 
         transform.GetChild(0).transform.GetComponent<AudioSource>().Play();

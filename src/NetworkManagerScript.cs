@@ -823,7 +823,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 	{
 
 	}
-	#region Face_Book_Metehodz
+	#region Facebook Methods
 
 
 
