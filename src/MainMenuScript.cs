@@ -42,7 +42,7 @@ public class MainMenuScript : MonoBehaviour
 
     public InputField nameValue;
 
-    bool stng;
+    bool settingsOpen;
     public GameObject UnlockAllPanel;
 
     void Start(){
@@ -133,9 +133,9 @@ public class MainMenuScript : MonoBehaviour
 
     public void SettingButton(){
         // One button both opens and closes the settings panel; an ad is shown only when it opens.
-        stng = !stng;
-        settingPanel.SetActive(stng);
-		if (stng) {
+        settingsOpen = !settingsOpen;
+        settingPanel.SetActive(settingsOpen);
+		if (settingsOpen) {
 			AdsManagerCustom._Instance.ShowVideoAdCustom ();
 
 		}

@@ -20,7 +20,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     public bool isDead;
     private GameObject[] spawnPoints;
 
-    private GameObject[] obj;
+    private GameObject[] players;
 
     public GameObject dummySniper;
 
@@ -43,7 +43,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     {
         instance = this;
 
-        obj = GameObject.FindGameObjectsWithTag("Player");
+        players = GameObject.FindGameObjectsWithTag("Player");
         spawnPoints = GameObject.FindGameObjectsWithTag("spawn");
 
         currentHealth = maxHealth;

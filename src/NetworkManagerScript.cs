@@ -57,7 +57,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 	public float timer;
 	public GameObject AI;
 	bool inctimer;
-	bool NotSpawned;
+	bool spawnAICalled;
 	[HideInInspector]
 	public int roundsCompleted;
 	public Text PlayerJoinedText;
@@ -461,12 +461,12 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 		if (inctimer && isRandom) {
 			
 			timer += Time.deltaTime;
-			// Fires once per random match: NotSpawned stays true after the first spawn, so if
+			// Fires once per random match: spawnAICalled stays true after the first spawn, so if
 			// nobody has filled the room 15 seconds after JoinRandomRoomCustom started the timer,
 			// a computer opponent is spawned and Init runs, which sets shouldWait and stops the
 			// waiting checks, also when a human opponent started the match and leaves later.
-			if (timer >= 15f && !NotSpawned && !shouldWait && PhotonNetwork.room.PlayerCount != PhotonNetwork.room.MaxPlayers) {
-				NotSpawned = true;
+			if (timer >= 15f && !spawnAICalled && !shouldWait && PhotonNetwork.room.PlayerCount != PhotonNetwork.room.MaxPlayers) {
+				spawnAICalled = true;
 				SpawnAI ();
 				MessageToShow.text += ("Player 2 Joined").ToString ();
 			}
@@ -686,7 +686,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 		
 	}
 
-	bool cPanel;
+	bool chatOpen;
 	string worldChat;
 
 
@@ -696,8 +696,8 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 	/// </summary>
 	public void ChatButtonFunction()
 	{
-		cPanel = !cPanel;
-		chatPanel.SetActive (cPanel);
+		chatOpen = !chatOpen;
+		chatPanel.SetActive (chatOpen);
 	}
 
 	public void ChatClose()
@@ -875,12 +875,12 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 	public void CreateFriend(string name, string id)
 	{
 		print (name + " has installed your app with id = " + id+" and email is ");
-		GameObject chat = Instantiate (friendObject);
+		GameObject friend = Instantiate (friendObject);
 		// Each friend entry expects its picture Image at child 0 of child 0.
-		chat.transform.parent = FirendParent.transform;
-		chat.GetComponentInChildren<Text> ().text = (name).ToString ();
+		friend.transform.parent = FirendParent.transform;
+		friend.GetComponentInChildren<Text> ().text = (name).ToString ();
 		FB.API (id +"/picture?width=100&height=100", HttpMethod.GET, result => {
-			chat.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(result.Texture,new Rect(0, 0, 100, 100),new Vector2(0.5f, 0.5f));
+			friend.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(result.Texture,new Rect(0, 0, 100, 100),new Vector2(0.5f, 0.5f));
 
 		});
 
@@ -903,11 +903,11 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 			{
 				var dict = Facebook.MiniJSON.Json.Deserialize(result.RawResult) as IDictionary<string, object>;
 
-				var friendsList1 = (List<object>) dict["data"];
-				foreach (var dict1 in friendsList1)
+				var friends = (List<object>) dict["data"];
+				foreach (var friend in friends)
 				{
 
-					CreateFriend((string)((Dictionary<string, object>)dict1)["name"], (string)((Dictionary<string, object>)dict1)["id"]);
+					CreateFriend((string)((Dictionary<string, object>)friend)["name"], (string)((Dictionary<string, object>)friend)["id"]);
 
 
 				}
