@@ -111,7 +111,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     {
         isDead = true;
 
-        currentHealth = 100f;
+        currentHealth = maxHealth;
 
         StartCoroutine(FindObjectOfType<MenuHandler>().LooseFunction());
         GetComponent<PhotonView>().RPC("CanChangeTrue", PhotonTargets.All);
@@ -136,7 +136,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
 
         isDead = true;
 
-        currentHealth = 100f;
+        currentHealth = maxHealth;
 
         StartCoroutine(FindObjectOfType<MenuHandler>().WinFunction());
 
@@ -154,7 +154,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     {
         isDead = true;
 
-        currentHealth = 100f;
+        currentHealth = maxHealth;
 
         StartCoroutine(FindObjectOfType<MenuHandler>().WinFunction());
 

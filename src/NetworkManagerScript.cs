@@ -215,7 +215,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
             if (!shouldWait && !isRandom)
             {
                 waitingPanel.SetActive(true);
-                RoomNameShowText.text = PhotonNetwork.room.Name.ToString();
+                RoomNameShowText.text = PhotonNetwork.room.Name;
                 CreateRoomPanel.SetActive(false);
 
             }
@@ -456,7 +456,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 		// Reads the stored nickname each frame, so any change to the preference shows straight
 		// away.
 		PhotonNetwork.player.NickName = PlayerPrefs.GetString ("NickName");
-		playerNameText.text = (PhotonNetwork.player.NickName).ToString ();
+		playerNameText.text = PhotonNetwork.player.NickName;
 
 		if (inctimer && isRandom) {
 			
@@ -468,7 +468,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 			if (timer >= 15f && !spawnAICalled && !shouldWait && PhotonNetwork.room.PlayerCount != PhotonNetwork.room.MaxPlayers) {
 				spawnAICalled = true;
 				SpawnAI ();
-				MessageToShow.text += ("Player 2 Joined").ToString ();
+				MessageToShow.text += "Player 2 Joined";
 			}
 		}
 
@@ -559,7 +559,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 				Invoke ("GunTrue", 2f);
 
 				playerPosition = 0;
-				EnemyAI = (GameObject)Instantiate (AI, SpawnPoints [3].transform.position, Quaternion.identity);
+				EnemyAI = Instantiate (AI, SpawnPoints [3].transform.position, Quaternion.identity);
 				EnemyAI.GetComponent<AIRunScript> ().enabled = true;
 				EnemyAI.GetComponent<EnemyAdvanced> ().enabled = false;
 				ShootingButtonEnabled ();
@@ -714,7 +714,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 
 	{
 		// The AI is spawned before Init so the match starts with an opponent already in place.
-		EnemyAI =  (GameObject)Instantiate (AI, SpawnPoints [3].transform.position, Quaternion.identity);
+		EnemyAI = Instantiate (AI, SpawnPoints [3].transform.position, Quaternion.identity);
 
 		Init ();
 		AISpawned = true;
@@ -878,7 +878,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 		GameObject friend = Instantiate (friendObject);
 		// Each friend entry expects its picture Image at child 0 of child 0.
 		friend.transform.parent = FirendParent.transform;
-		friend.GetComponentInChildren<Text> ().text = (name).ToString ();
+		friend.GetComponentInChildren<Text> ().text = name;
 		FB.API (id +"/picture?width=100&height=100", HttpMethod.GET, result => {
 			friend.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(result.Texture,new Rect(0, 0, 100, 100),new Vector2(0.5f, 0.5f));
 
