@@ -12,8 +12,8 @@ public class FlyCam : MonoBehaviour {
 	{
 		if (WaypointCam.waypoints.Length > 0)
 		{
-			Vector3 waypointInViewSpace = transform.InverseTransformPoint(new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z));
-			Vector3 waypointPosition 	= new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z);
+			Vector3 waypointInViewSpace = transform.InverseTransformPoint(WaypointCam.waypoints[currentWaypoint].position);
+			Vector3 waypointPosition 	= WaypointCam.waypoints[currentWaypoint].position;
 			Quaternion waypointRotation = Quaternion.LookRotation(waypointPosition - transform.position);
 			transform.rotation 			= Quaternion.Slerp(transform.rotation, waypointRotation, Time.deltaTime * rotateSpeed);
 			Vector3 camForward 			= transform.TransformDirection(Vector3.forward);
