@@ -232,7 +232,7 @@ public class NetworkManagerScript : MonoBehaviour, ExitGames.Client.Photon.Chat.
 
 
     /// <summary>
-    /// Initiates Game Play By Spawning Players MAin and enables Comonent s
+    /// Initiates gameplay by spawning the main player and enabling its components
     /// </summary>
     public void Init()
     {
